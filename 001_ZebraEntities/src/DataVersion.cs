@@ -1,0 +1,55 @@
+using System;
+
+
+namespace Zebra.Entities
+{
+
+    /// <summary>
+    /// Represents the DataVersion entity.
+    /// </summary>
+    [Serializable]
+    public class DataVersion
+    {
+        #region Public Properties
+
+        public int VersionId { get; set; }
+
+        /// <summary>
+        /// Separate from VersionId; both are copied unchanged by Clone.
+        /// </summary>
+        public int VersionVe { get; set; }
+
+        public int NewDataBase { get; set; }
+
+        public string Guid { get; set; }
+
+        #endregion //Public Properties
+
+        #region Constructors
+
+        public DataVersion() { }
+
+
+        public DataVersion(int versionId, int versionVe, int newDataBase, string guid)
+        {
+            VersionId = versionId;
+            VersionVe = versionVe;
+            NewDataBase = newDataBase;
+            Guid = guid;
+        }
+        #endregion //Constructors
+
+        #region Clone Method
+
+        /// <summary>
+        /// Shallow copy of all four values into a new instance.
+        /// </summary>
+        public object Clone()
+        {
+            return new DataVersion(this.VersionId, this.VersionVe,this.NewDataBase, this.Guid);
+        }
+
+        #endregion //Clone Method
+
+    } //End of class DataVersion
+} //End of namespace

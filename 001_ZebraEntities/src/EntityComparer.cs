@@ -1,0 +1,12 @@
+using System;
+
+namespace Zebra.Entities
+{
+
+    /// <summary>
+    /// Used for some functions of the EntityCollection class.
+    /// </summary>
+    /// <param name="_iemt1">T Type.</param>
+    /// <param name="item2">T Type.</param>
+    public delegate Boolean EntityComparer<T>(T _iemt1, T item2);
+}

@@ -1,0 +1,13 @@
+using System;
+using System.Data.SqlClient;
+
+namespace Zebra.DataAccess
+{
+    /// <summary>
+    /// Holder for a connection string.
+    /// </summary>
+    public class DatabaseSettings
+    {
+        public String ConnectionString { get; set; }
+    }
+}

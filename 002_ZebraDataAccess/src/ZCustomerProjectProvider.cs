@@ -1,0 +1,150 @@
+using System;
+using System.CodeDom;
+using System.Data;
+
+using FirebirdSql.Data.FirebirdClient;
+
+using IniParser;
+using IniParser.Model;
+
+using Zebra.Entities;
+
+namespace Zebra.DataAccess
+{
+    /// <summary>
+    /// Reads unexported customer project rows in batches and flags them as exported.
+    /// </summary>
+    public class ZCustomerProjectProvider : BaseStorage, IZCustomerProject
+    {
+        public ZCustomerProjectProvider()
+        {
+        }
+
+        /// <summary>
+        /// A null project name becomes an empty string and a null build date becomes the current
+        /// local time.
+        /// </summary>
+        private ZCustomerProject ZCustomerProjectMapper(IDataReader idr, int siteId, string zGuid)
+        {
+            return new ZCustomerProject(
+                siteId,
+                idr.GetInt32(idr.GetOrdinal("ID_CUST_PROJECT")),
+                idr.GetInt32(idr.GetOrdinal("ID_CUSTOMER")),
+                idr.IsDBNull(idr.GetOrdinal("CUST_PROJECT_NAME")) ? string.Empty : idr.GetString(idr.GetOrdinal("CUST_PROJECT_NAME")),
+                idr.IsDBNull(idr.GetOrdinal("CUST_PROJECT_DATE_BUILT")) ? DateTime.Now : idr.GetDateTime(idr.GetOrdinal("CUST_PROJECT_DATE_BUILT")),
+                zGuid
+                );
+        }
+
+        /// <summary>
+        /// Returns null when any step fails, because the catch below drops every exception.
+        /// </summary>
+        public ZCustomerProjectCollection GetZCustomerProjectList(int siteId, string zGuid, int numberOfRows)
+        {
+            ZCustomerProjectCollection cc = null;
+
+            FbConnection conn = new FbConnection(Connection);
+
+            try
+            {
+                conn.Open();
+
+                FbTransaction trns = conn.BeginTransaction();
+                IDataReader idr = null;
+
+                FbCommand com = new FbCommand();
+                // numberOfRows is inserted into the SQL as text, so a value of 25 reads "first
+                // 25".
+                com.CommandText = "Select first " + numberOfRows.ToString() + " * from TB_CUST_PROJECT where DATA_CONSUMED = 0";
+                com.Connection = conn;
+                com.Transaction = trns;
+                com.CommandType = CommandType.Text;
+
+                using (com)
+                {
+                    using (FbDataReader dr = com.ExecuteReader())
+                    {
+                        idr = dr;
+                        cc = PopulateCollection<ZCustomerProjectCollection, ZCustomerProject>(idr, siteId, zGuid, ZCustomerProjectMapper);
+                    }
+                }
+                idr.Close();
+                // The read transaction is committed only after the whole batch has been mapped.
+                trns.Commit();
+                com.Dispose();
+
+            }
+            catch
+            (Exception)
+            {
+            }
+
+            finally
+            {
+                if (conn.State == ConnectionState.Open)
+                {
+                    conn.Close();
+                }
+                conn.Dispose();
+            }
+
+            return cc;
+        }
+
+        /// <summary>
+        /// Marks every project in cc as exported in one transaction; errors are dropped and nothing
+        /// is committed.
+        /// </summary>
+        public void SetDataConsumed(ZCustomerProjectCollection cc)
+        {
+            FbConnection conn = new FbConnection(Connection);
+
+            try
+            {
+                conn.Open();
+
+                FbTransaction trns = conn.BeginTransaction();
+                FbCommand com = new FbCommand();
+
+                string list = "";
+                int i = 0;
+                foreach (ZCustomerProject zd in cc)
+                {
+                    if (i > 0)
+                    {
+                        list += ",";
+                    }
+
+                    list += zd.CustomerProjectId;
+                    i++;
+                }
+                // Closes the id list whose opening bracket is in the SQL below; ids 4 and 5 give
+                // "in (4,5)".
+                list += ")";
+                // An empty cc yields "in ()", which fails and is hidden by the catch.
+                com.CommandText = "update TB_CUST_PROJECT set DATA_CONSUMED = 1 where ID_CUST_PROJECT in (" + list;
+                com.Connection = conn;
+                com.Transaction = trns;
+                com.CommandType = CommandType.Text;
+                com.ExecuteNonQuery();
+                trns.Commit();
+                com.Dispose();
+
+            }
+            catch
+            (Exception)
+            {
+            }
+
+            finally
+            {
+                if (conn.State == ConnectionState.Open)
+                {
+                    conn.Close();
+                }
+                conn.Dispose();
+            }
+        }
+
+    }
+}
