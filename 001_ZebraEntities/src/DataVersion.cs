@@ -51,5 +51,18 @@ namespace Zebra.Entities
 
         #endregion //Clone Method
 
+        #region Enums
+
+        /// <summary>
+        /// Values of the NEW_DATABASE column.
+        /// </summary>
+        public enum eVersion
+        {
+            UPDATE_DATA_BASE = 0,
+            NEW_DATA_BASE = 1
+        }
+
+        #endregion //Enums
+
     } //End of class DataVersion
 } //End of namespace

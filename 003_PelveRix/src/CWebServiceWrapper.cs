@@ -859,7 +859,7 @@ namespace PelveRix
                     }
                 }
 
-                if (siteBackupUploadInfo.BackupType == SiteBackupUploadInfo.eBackupType.eggBackUp)
+                if (siteBackupUploadInfo.BackupType == SiteBackupUploadInfo.eBackupType.BACKUP)
                 {
                     data = Newtonsoft.Json.JsonConvert.SerializeObject(
                         new SiteBackup
@@ -891,7 +891,7 @@ namespace PelveRix
                     }
 
                 }
-                else if (siteBackupUploadInfo.BackupType == SiteBackupUploadInfo.eBackupType.eggClone)
+                else if (siteBackupUploadInfo.BackupType == SiteBackupUploadInfo.eBackupType.CLONE)
                 {
 
                     data = Newtonsoft.Json.JsonConvert.SerializeObject(
