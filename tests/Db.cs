@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using FirebirdSql.Data.FirebirdClient;
 using Zebra.DataAccess;
 
@@ -24,6 +25,17 @@ static class Db
             conn.Open();
             return cmd.ExecuteScalar();
         }
+    }
+
+    public static void Insert(string table, string columns, params object[] values)
+    {
+        string parameters = string.Join(", ", values.Select((v, i) => "@p" + i));
+        Exec("insert into " + table + " (" + columns + ") values (" + parameters + ")", values);
+    }
+
+    public static int Count(string table, string where)
+    {
+        return Convert.ToInt32(Exec("select count(*) from " + table + " where " + where));
     }
 
     /// <summary>No rows in the data tables, and the version row flagged new.</summary>
