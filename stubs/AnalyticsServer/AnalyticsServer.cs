@@ -119,7 +119,7 @@ namespace AnalyticsServer
             {
                 KeepFile(request, response);
             }
-            else if (method == "GET" && Guid.TryParse(last, out Guid fileGuid) && File.Exists(FilePath(last)))
+            else if (method == "GET" && Guid.TryParse(last, out _) && File.Exists(FilePath(last)))
             {
                 byte[] bytes = File.ReadAllBytes(FilePath(last));
                 response.ContentType = "application/octet-stream";
