@@ -8,9 +8,8 @@ public class DataAccessTests
 {
     static void AddOrder(int id, string number, string name, object built, int consumed = 0)
     {
-        Db.Exec("insert into TB_CUST_ORDER (ID_CUST_ORDER, ID_CUSTOMER, ID_CUST_RESP, ID_CUST_PROJECT, CUST_ORDER_NUMBER, " +
-                "CUST_ORDER_NAME, CUST_ORDER_DATE_BUILT, DATA_CONSUMED) values (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7)",
-                id, id + 100, id + 200, id + 300, number, name, built, consumed);
+        Db.Insert("TB_CUST_ORDER", "ID_CUST_ORDER, ID_CUSTOMER, ID_CUST_RESP, ID_CUST_PROJECT, CUST_ORDER_NUMBER, " +
+                  "CUST_ORDER_NAME, CUST_ORDER_DATE_BUILT, DATA_CONSUMED", id, id + 100, id + 200, id + 300, number, name, built, consumed);
     }
 
     static int[] PendingOrderIds()
