@@ -24,15 +24,20 @@ public class BackUpTests : IDisposable
         Directory.Delete(folder, true);
     }
 
-    /// <summary>Uploads site.bak as the given type and returns the record the service keeps for it.</summary>
-    JObject Upload(string type, string recordList)
+    string UploadInfo(string type)
     {
-        string inData = new JObject
+        return new JObject
         {
             ["FilePath"] = Path.Combine(folder, "site.bak"),
             ["SiteBackupName"] = "Nightly",
             ["BackupType"] = type
         }.ToString();
+    }
+
+    /// <summary>Uploads site.bak as the given type and returns the record the service keeps for it.</summary>
+    JObject Upload(string type, string recordList)
+    {
+        string inData = UploadInfo(type);
 
         Assert.Equal("", service.Wrapper.ServiceCallBackUp(service.Credentials(), "POST", "/ayeaye/LanreTec/Upload", ref inData, "<site/>", service.Callback));
 
@@ -74,5 +79,19 @@ public class BackUpTests : IDisposable
              (string)record["ZGuid"], (string)record["SiteCloneXmlData"]));
         Assert.True(Guid.TryParse((string)record["SiteCloneGuid"], out Guid _));
         Assert.Null(service.Get("/ayeaye/LanreTec/SiteBackup"));
+    }
+
+    [Fact]
+    public void FailedUploadIsReportedAndNoRecordIsPosted()
+    {
+        service.Register();
+        string inData = UploadInfo("BACKUP");
+
+        // The service goes away just as the file is about to go up.
+        string result = service.Wrapper.ServiceCallBackUp(service.Credentials(), "POST", "/ayeaye/LanreTec/Upload", ref inData, "<site/>",
+            (type, text, read) => { if (text == "Uploading the data") service.Dispose(); return service.Callback(type, text, read); });
+
+        Assert.NotEqual("", result);
+        Assert.DoesNotContain("Sync in progress: Uploading the Site backup info", service.Reports);
     }
 }

@@ -15,7 +15,7 @@ sealed class Service : IDisposable
 {
     const string ClientId = "test-client", Secret = "test-secret", UserName = "operator", Password = "op-pass";
 
-    readonly AnalyticsServer.Server server = new AnalyticsServer.Server(9444, ClientId, Secret, UserName, Password);
+    AnalyticsServer.Server server = new AnalyticsServer.Server(9444, ClientId, Secret, UserName, Password);
     public readonly CWebServiceWrapper Wrapper = new CWebServiceWrapper();
     public readonly ConcurrentQueue<string> Reports = new ConcurrentQueue<string>();
     public readonly string SiteGuid = Guid.NewGuid().ToString();
@@ -26,9 +26,11 @@ sealed class Service : IDisposable
         server.Start();
     }
 
+    /// <summary>Stops the stand-in; a test may stop it early.</summary>
     public void Dispose()
     {
-        server.Dispose();
+        server?.Dispose();
+        server = null;
     }
 
     public bool Callback(string type, string text, long bytes)
@@ -37,12 +39,12 @@ sealed class Service : IDisposable
         return Answer;
     }
 
-    public string Credentials(string password = Password)
+    public string Credentials(string password = Password, string url = "http://localhost:9444")
     {
         var credentials = new CWebServiceWrapper.SysaRioCredentials
         {
             UserData = new CWebServiceWrapper.UserData { MachineName = Environment.MachineName, UserName = UserName, Password = password },
-            SiteData = new CWebServiceWrapper.SiteData { WebServiceURL = "http://localhost:9444", Guid = SiteGuid, ClientID = ClientId, SecretID = Secret }
+            SiteData = new CWebServiceWrapper.SiteData { WebServiceURL = url, Guid = SiteGuid, ClientID = ClientId, SecretID = Secret }
         };
         using (var writer = new StringWriter())
         {

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.Net;
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -42,6 +45,7 @@ public class WrapperTests : IDisposable
         Assert.Equal("", service.Call("DELETE", "/analytics/Notes", ref data));
 
         Assert.Equal(new[] { "five" }, service.Get("/analytics/Notes").Values<string>("Text"));
+        Assert.False(ServicePointManager.SecurityProtocol.HasFlag(SecurityProtocolType.Ssl3));
     }
 
     [Fact]
@@ -53,6 +57,10 @@ public class WrapperTests : IDisposable
 
         Assert.Contains("401", result);
         Assert.Equal("as it was", data);
+
+        // A URL without a port still asks port 9444 for the token.
+        string file = "unused";
+        Assert.Contains("401", service.Wrapper.ServiceCallGetImg(service.Credentials("wrong", "http://localhost"), "GET", "/files/x", ref file, service.Callback));
     }
 
     [Fact]
@@ -81,5 +89,10 @@ public class WrapperTests : IDisposable
         string footprints = service.Wrapper.GetAllFootprints(ex);
 
         Assert.Contains("WrapperTests.cs, Method:Thrower, LineNumber: " + thrownAt + "  -->  ", footprints);
+
+        // Thrown where no frame has a line number, as in a build without debug symbols.
+        Task<int> pop = Task.Run(new Func<int>(new Stack<int>().Pop));
+        Exception noLines = Record.Exception(() => pop.Wait()).InnerException;
+        Assert.Contains(noLines.Message, service.Wrapper.GetAllFootprints(noLines));
     }
 }

@@ -103,7 +103,7 @@ namespace PelveRix
 
             try
             {
-                ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
 
                 ParseUserData(credentials);
 
@@ -186,7 +186,7 @@ namespace PelveRix
 
             HttpClientHandler handler = new System.Net.Http.HttpClientHandler();
             
-            ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
             try
             {
                 using (HttpClient httpClient = new HttpClient(handler))
@@ -681,7 +681,7 @@ namespace PelveRix
 
             HttpClientHandler handler = new System.Net.Http.HttpClientHandler();
 
-            ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
 
             if (httpMethod.Equals("GET", StringComparison.OrdinalIgnoreCase))
             {
@@ -853,7 +853,7 @@ namespace PelveRix
                             }
                             catch (Exception ex)
                             {
-                                result = GetAllFootprints(ex);
+                                return GetAllFootprints(ex);
                             }
                         }
                     }
@@ -934,45 +934,56 @@ namespace PelveRix
             HttpClientHandler handler = new System.Net.Http.HttpClientHandler();
             token = string.Empty;
 
-            using (HttpClient httpClient = new HttpClient(handler))
+            try
             {
-                // O token geralmente eh liberado na porta 9444, desta forma do WebServiceURL tem que ser extraida a Url
-                // sem porta e o valor da porta ser substituido pelo 9444
-
-                string proxyUrl = "";
-                string[] urlParts = UserDataCred.SiteData.WebServiceURL.Split(':');
-                if (urlParts.Length == 3)
+                using (HttpClient httpClient = new HttpClient(handler))
                 {
-                    proxyUrl = urlParts[0] + ":" + urlParts[1] + ":9444";
-                }
+                    // O token geralmente eh liberado na porta 9444, desta forma do WebServiceURL tem que ser extraida a Url
+                    // sem porta e o valor da porta ser substituido pelo 9444
 
-                using (var request = new HttpRequestMessage(new HttpMethod("POST"), proxyUrl + "/oauth2/token"))
-                {
-                    request.Headers.TryAddWithoutValidation("Authorization", "Basic " + ConvertToBase64(UserDataCred.SiteData.ClientID + ":" + UserDataCred.SiteData.SecretID));
-                    request.Content = new StringContent("grant_type=password&username=" + Uri.EscapeDataString(UserDataCred.UserData.UserName ?? "") + "&password=" + Uri.EscapeDataString(UserDataCred.UserData.Password ?? ""));
-                    request.Content.Headers.ContentType = MediaTypeHeaderValue.Parse("application/x-www-form-urlencoded");
-
-                    var task = Task.Run(() => httpClient.SendAsync(request));
-                    task.Wait();
-
-                    HttpResponseMessage response = task.Result;
-
-                    if (!response.IsSuccessStatusCode)
+                    string proxyUrl = "";
+                    string[] urlParts = UserDataCred.SiteData.WebServiceURL.Split(':');
+                    if (urlParts.Length == 3)
                     {
-                        return response.ToString();
+                        proxyUrl = urlParts[0] + ":" + urlParts[1] + ":9444";
+                    }
+                    else if (urlParts.Length == 2)
+                    {
+                        proxyUrl = urlParts[0] + "://" + new Uri(UserDataCred.SiteData.WebServiceURL).Host + ":9444";
                     }
 
-                    var task2 = Task.Run(() => response.Content.ReadAsStringAsync());
-                    task2.Wait();
-
-                    string resultBody = task2.Result;
-
-                    if (resultBody != null)
+                    using (var request = new HttpRequestMessage(new HttpMethod("POST"), proxyUrl + "/oauth2/token"))
                     {
-                        JObject joResponse = JObject.Parse(resultBody);
-                        token = joResponse.Value<string>("access_token");
+                        request.Headers.TryAddWithoutValidation("Authorization", "Basic " + ConvertToBase64(UserDataCred.SiteData.ClientID + ":" + UserDataCred.SiteData.SecretID));
+                        request.Content = new StringContent("grant_type=password&username=" + Uri.EscapeDataString(UserDataCred.UserData.UserName ?? "") + "&password=" + Uri.EscapeDataString(UserDataCred.UserData.Password ?? ""));
+                        request.Content.Headers.ContentType = MediaTypeHeaderValue.Parse("application/x-www-form-urlencoded");
+
+                        var task = Task.Run(() => httpClient.SendAsync(request));
+                        task.Wait();
+
+                        HttpResponseMessage response = task.Result;
+
+                        if (!response.IsSuccessStatusCode)
+                        {
+                            return response.ToString();
+                        }
+
+                        var task2 = Task.Run(() => response.Content.ReadAsStringAsync());
+                        task2.Wait();
+
+                        string resultBody = task2.Result;
+
+                        if (resultBody != null)
+                        {
+                            JObject joResponse = JObject.Parse(resultBody);
+                            token = joResponse.Value<string>("access_token");
+                        }
                     }
                 }
+            }
+            catch (Exception ex)
+            {
+                result = GetAllFootprints(ex);
             }
 
             return result;
@@ -988,6 +999,7 @@ namespace PelveRix
             var st = new StackTrace(x, true);
             var frames = st.GetFrames();
             var traceString = new StringBuilder();
+            traceString.Append("Message: " + x.Message + "  -->  ");
 
             foreach (var frame in frames)
             {
