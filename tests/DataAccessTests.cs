@@ -35,16 +35,17 @@ public class DataAccessTests
     }
 
     [Fact]
-    public void NullColumnsMapToDefaults()
+    public void NullColumnsAndOrderNumbersThatAreNoIntMapToDefaults()
     {
         Db.Reset();
         AddOrder(1, null, null, null);
         AddOrder(2, "  ", null, null);
+        AddOrder(3, "A-17", null, null);
 
         DateTime before = DateTime.Now;
         ZCustomerOrderCollection list = ZCustomerOrderService.GetZCustomerOrderList(1, "g", 10);
 
-        Assert.Equal(2, list.Count);
+        Assert.Equal(3, list.Count);
         foreach (ZCustomerOrder o in list)
         {
             Assert.Equal(0, o.CustomerOrderNumber);

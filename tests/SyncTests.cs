@@ -1,7 +1,9 @@
 using System;
 using System.Linq;
+using FirebirdSql.Data.FirebirdClient;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using Zebra.DataAccess;
 
 public class SyncTests : IDisposable
 {
@@ -132,5 +134,30 @@ public class SyncTests : IDisposable
         Assert.Equal("Callback error", Sync(100, true));
 
         Assert.Null(service.Get("/analytics/DataBase/Customer"));
+    }
+
+    [Fact]
+    public void DatabaseFailuresAreReportedAndTheirRowsStayPending()
+    {
+        service.Register();
+        AddRows(1, null);
+
+        // The host holds the customer row, so it can't be flagged.
+        using (var conn = new FbConnection(new BaseStorage().Connection))
+        {
+            conn.Open();
+            FbTransaction host = conn.BeginTransaction();
+            new FbCommand("update TB_CUSTOMER set CUST_NAME = 'held'", conn, host).ExecuteNonQuery();
+            Assert.Contains("update conflicts with concurrent update", Sync(100, true));
+            host.Rollback();
+        }
+        Assert.Equal(1, Db.Count("TB_CUSTOMER", "DATA_CONSUMED = 0"));
+
+        // A job without a copies count can't be read.
+        Db.Exec("update TB_PDATA_JOB set JB_COPIESTOPRINT = null");
+        Assert.NotEqual("", Sync(100, true));
+        Assert.Equal(0, Db.Count("TB_CUSTOMER", "DATA_CONSUMED = 0"));
+        Assert.Null(service.Get("/analytics/DataBase/Job"));
+        Assert.Equal(1, Db.Count("TB_PDATA_JOB", "DATA_CONSUMED = 0"));
     }
 }

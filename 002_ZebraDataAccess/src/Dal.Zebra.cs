@@ -64,7 +64,7 @@ namespace Zebra.DataAccess
                 // failure skips this commit, and the finally block then closes the connection.
                 trans.Commit();
             }
-            catch (Exception) { }
+            catch (Exception) { throw; }
             finally
             {
                 // Open fails before state changes, so this check avoids closing a connection that
@@ -73,7 +73,7 @@ namespace Zebra.DataAccess
                     conn.Close();
                 conn.Dispose();
             }
-            // Returns null whenever an exception came before PopulateCollection finished. Callers
+            // Returns null when no row is pending; an exception is passed on to the caller. Callers
             // must check for null before using the list or passing it to SetDataConsumed.
             return cc;
         }
@@ -107,7 +107,7 @@ namespace Zebra.DataAccess
                     // Closes the list opened in the command text below. Example: ids 4, 7 and 9
                     // build "4,7,9)", so the statement ends "where ID_PRINTER in (4,7,9)". An
                     // empty collection gives "in ()", which the database rejects, and the catch
-                    // below hides that error.
+                    // below passes that error on.
                     ids += ")";
                     // An id listed twice in cc is harmless, because IN matches each row once.
                     cmd.CommandText = "update TB_PDATA_PRINTER set DATA_CONSUMED = 1 where ID_PRINTER in (" + ids;
@@ -121,7 +121,7 @@ namespace Zebra.DataAccess
                     trans.Commit();
                 }
             }
-            catch (Exception) { }
+            catch (Exception) { throw; }
             finally
             {
                 if (conn.State == ConnectionState.Open)
@@ -176,7 +176,7 @@ namespace Zebra.DataAccess
                 idr.Close();
                 trans.Commit();
             }
-            catch (Exception) { }
+            catch (Exception) { throw; }
             finally
             {
                 if (conn.State == ConnectionState.Open)
@@ -206,8 +206,8 @@ namespace Zebra.DataAccess
                         ids += P.PrintEnvId.ToString();
                         i++;
                     }
-                    // As with printers, an empty cc yields "in ()". The update then fails silently
-                    // and nothing is flagged.
+                    // As with printers, an empty cc yields "in ()". The update then fails and
+                    // nothing is flagged.
                     ids += ")";
                     cmd.CommandText = "update TB_PDATA_PRINTENV set DATA_CONSUMED = 1 where ID_PRINTENV in (" + ids;
 
@@ -219,7 +219,7 @@ namespace Zebra.DataAccess
                     trans.Commit();
                 }
             }
-            catch (Exception) { }
+            catch (Exception) { throw; }
             finally
             {
                 if (conn.State == ConnectionState.Open)
@@ -273,7 +273,7 @@ namespace Zebra.DataAccess
                 idr.Close();
                 trans.Commit();
             }
-            catch (Exception) { }
+            catch (Exception) { throw; }
             finally
             {
                 if (conn.State == ConnectionState.Open)
@@ -314,7 +314,7 @@ namespace Zebra.DataAccess
                     trans.Commit();
                 }
             }
-            catch (Exception) { }
+            catch (Exception) { throw; }
             finally
             {
                 if (conn.State == ConnectionState.Open)
@@ -392,7 +392,7 @@ namespace Zebra.DataAccess
                 idr.Close();
                 trans.Commit();
             }
-            catch (Exception) { }
+            catch (Exception) { throw; }
             finally
             {
                 if (conn.State == ConnectionState.Open)
@@ -435,7 +435,7 @@ namespace Zebra.DataAccess
                     trans.Commit();
                 }
             }
-            catch (Exception) { }
+            catch (Exception) { throw; }
             finally
             {
                 if (conn.State == ConnectionState.Open)
@@ -494,7 +494,7 @@ namespace Zebra.DataAccess
                 idr.Close();
                 trans.Commit();
             }
-            catch (Exception) { }
+            catch (Exception) { throw; }
             finally
             {
                 if (conn.State == ConnectionState.Open)
@@ -535,7 +535,7 @@ namespace Zebra.DataAccess
                     trans.Commit();
                 }
             }
-            catch (Exception) { }
+            catch (Exception) { throw; }
             finally
             {
                 if (conn.State == ConnectionState.Open)
@@ -591,7 +591,7 @@ namespace Zebra.DataAccess
                 idr.Close();
                 trans.Commit();
             }
-            catch (Exception) { }
+            catch (Exception) { throw; }
             finally
             {
                 if (conn.State == ConnectionState.Open)
@@ -634,7 +634,7 @@ namespace Zebra.DataAccess
                     trans.Commit();
                 }
             }
-            catch (Exception) { }
+            catch (Exception) { throw; }
             finally
             {
                 if (conn.State == ConnectionState.Open)

@@ -16,21 +16,21 @@ namespace Zebra.DataAccess
         }
 
         /// <summary>
-        /// A null or blank order number maps to 0, otherwise the text must parse as an int or the
-        /// mapper throws; a null build date becomes the current local time.
+        /// A null or blank order number, or one that is not an int, maps to 0; a null build date
+        /// becomes the current local time.
         /// </summary>
         private ZCustomerOrder ZCustomerOrderMapper(IDataReader idr, Int32 siteId, string zGuid)
         {
             return
-                new ZCustomerOrder(siteId,idr.GetInt32(idr.GetOrdinal("ID_CUST_ORDER")), idr.GetInt32(idr.GetOrdinal("ID_CUSTOMER")), idr.GetInt32(idr.GetOrdinal("ID_CUST_RESP")), idr.GetInt32(idr.GetOrdinal("ID_CUST_PROJECT")), int.Parse(idr.IsDBNull(idr.GetOrdinal("CUST_ORDER_NUMBER")) || idr.GetString(idr.GetOrdinal("CUST_ORDER_NUMBER")).ToString().Trim().Length == 0 ? "0" : idr.GetString(idr.GetOrdinal("CUST_ORDER_NUMBER"))) , idr.IsDBNull(idr.GetOrdinal("CUST_ORDER_NAME")) ? string.Empty : idr.GetString(idr.GetOrdinal("CUST_ORDER_NAME"))
+                new ZCustomerOrder(siteId,idr.GetInt32(idr.GetOrdinal("ID_CUST_ORDER")), idr.GetInt32(idr.GetOrdinal("ID_CUSTOMER")), idr.GetInt32(idr.GetOrdinal("ID_CUST_RESP")), idr.GetInt32(idr.GetOrdinal("ID_CUST_PROJECT")), int.TryParse(idr.IsDBNull(idr.GetOrdinal("CUST_ORDER_NUMBER")) || idr.GetString(idr.GetOrdinal("CUST_ORDER_NUMBER")).ToString().Trim().Length == 0 ? "0" : idr.GetString(idr.GetOrdinal("CUST_ORDER_NUMBER")), out int orderNumber) ? orderNumber : 0 , idr.IsDBNull(idr.GetOrdinal("CUST_ORDER_NAME")) ? string.Empty : idr.GetString(idr.GetOrdinal("CUST_ORDER_NAME"))
                     , idr.IsDBNull(idr.GetOrdinal("CUST_ORDER_DATE_BUILT")) ? DateTime.Now : idr.GetDateTime(idr.GetOrdinal("CUST_ORDER_DATE_BUILT"))
                    , zGuid
                 );
         }
 
         /// <summary>
-        /// Returns at most numberOfRows unconsumed orders, or null when none exist or any error
-        /// occurs, since exceptions are swallowed.
+        /// Returns at most numberOfRows unconsumed orders, or null when none exist; an error is
+        /// passed on to the caller.
         /// </summary>
         public ZCustomerOrderCollection GetZCustomerOrderList(int siteId, string zGuid, int numberOfRows)
         {
@@ -72,6 +72,7 @@ namespace Zebra.DataAccess
             }
             catch (Exception)
             {
+                throw;
             }
             finally
             {
@@ -86,7 +87,7 @@ namespace Zebra.DataAccess
 
         /// <summary>
         /// Marks every order in the collection consumed in one transaction; an error leaves all
-        /// rows unchanged and is not reported.
+        /// rows unchanged and is passed on to the caller.
         /// </summary>
         public void SetDataConsumed(ZCustomerOrderCollection cc)
         {
@@ -114,8 +115,8 @@ namespace Zebra.DataAccess
                         index++;
                     }
                     custinList += ")";
-                    // An empty collection yields "in ()", which the server rejects; the swallowed
-                    // error means nothing is updated.
+                    // An empty collection yields "in ()", which the server rejects, so nothing is
+                    // updated.
                     cmd.CommandText = "update TB_Cust_Order set DATA_CONSUMED = 1 where ID_CUST_ORDER in (" + custinList;
                     cmd.Connection = cnn;
                     cmd.Transaction = transaction;
@@ -126,6 +127,7 @@ namespace Zebra.DataAccess
             }
             catch (Exception)
             {
+                throw;
             }
             finally
             {

@@ -37,7 +37,7 @@ namespace Zebra.DataAccess
         }
 
         /// <summary>
-        /// Returns null when any step fails, because the catch below drops every exception.
+        /// Returns null when no row is pending; the catch below passes every exception on.
         /// </summary>
         public ZCustomerProjectCollection GetZCustomerProjectList(int siteId, string zGuid, int numberOfRows)
         {
@@ -77,6 +77,7 @@ namespace Zebra.DataAccess
             catch
             (Exception)
             {
+                throw;
             }
 
             finally
@@ -92,8 +93,8 @@ namespace Zebra.DataAccess
         }
 
         /// <summary>
-        /// Marks every project in cc as exported in one transaction; errors are dropped and nothing
-        /// is committed.
+        /// Marks every project in cc as exported in one transaction; errors are passed on and
+        /// nothing is committed.
         /// </summary>
         public void SetDataConsumed(ZCustomerProjectCollection cc)
         {
@@ -121,7 +122,7 @@ namespace Zebra.DataAccess
                 // Closes the id list whose opening bracket is in the SQL below; ids 4 and 5 give
                 // "in (4,5)".
                 list += ")";
-                // An empty cc yields "in ()", which fails and is hidden by the catch.
+                // An empty cc yields "in ()", which fails and is passed on by the catch.
                 com.CommandText = "update TB_CUST_PROJECT set DATA_CONSUMED = 1 where ID_CUST_PROJECT in (" + list;
                 com.Connection = conn;
                 com.Transaction = trns;
@@ -134,6 +135,7 @@ namespace Zebra.DataAccess
             catch
             (Exception)
             {
+                throw;
             }
 
             finally

@@ -36,7 +36,7 @@ namespace Zebra.DataAccess
         }
 
         /// <summary>
-        /// Returns null when any step fails, because the catch below drops every exception.
+        /// Returns null when no row is pending; the catch below passes every exception on.
         /// </summary>
         public ZCustomerCollection GetZCustomerList(int siteId, string zGuid, int numberOfRows)
         {
@@ -76,6 +76,7 @@ namespace Zebra.DataAccess
             catch
             (Exception)
             {
+                throw;
             }
 
             finally
@@ -91,7 +92,7 @@ namespace Zebra.DataAccess
         }
 
         /// <summary>
-        /// Marks every customer in cc as exported in one transaction; errors are dropped and
+        /// Marks every customer in cc as exported in one transaction; errors are passed on and
         /// nothing is committed.
         /// </summary>
         public void SetDataConsumed(ZCustomerCollection cc)
@@ -119,7 +120,7 @@ namespace Zebra.DataAccess
                 }
                 // Closes the id list opened in the SQL below; ids 1 and 2 give "in (1,2)".
                 list += ")";
-                // An empty cc yields "in ()", which fails and is hidden by the catch.
+                // An empty cc yields "in ()", which fails and is passed on by the catch.
                 com.CommandText = "update TB_CUSTOMER set DATA_CONSUMED = 1 where ID_CUSTOMER in (" + list;
                 com.Connection = conn;
                 com.Transaction = trns;
@@ -132,6 +133,7 @@ namespace Zebra.DataAccess
             catch
             (Exception)
             {
+                throw;
             }
 
             finally

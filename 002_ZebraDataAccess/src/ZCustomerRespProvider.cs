@@ -29,8 +29,8 @@ namespace Zebra.DataAccess
         }
 
         /// <summary>
-        /// Returns up to numberOfRows unconsumed rows, null for none, and null also on any
-        /// swallowed error.
+        /// Returns up to numberOfRows unconsumed rows, null for none; an error is passed on to
+        /// the caller.
         /// </summary>
         public ZCustomerRespCollection GetZCustomerRespList(int siteId, string zGuid, int numberOfRows)
         {
@@ -71,6 +71,7 @@ namespace Zebra.DataAccess
             }
             catch (Exception)
             {
+                throw;
             }
             finally
             {
@@ -84,8 +85,8 @@ namespace Zebra.DataAccess
         }
 
         /// <summary>
-        /// Flags the given rows consumed in one transaction; failures are silent and leave every
-        /// row unconsumed.
+        /// Flags the given rows consumed in one transaction; failures are passed on and leave
+        /// every row unconsumed.
         /// </summary>
         public void SetDataConsumed(ZCustomerRespCollection cc)
         {
@@ -125,6 +126,7 @@ namespace Zebra.DataAccess
             }
             catch (Exception)
             {
+                throw;
             }
             finally
             {

@@ -46,8 +46,8 @@ namespace Zebra.DataAccess
         }
 
         /// <summary>
-        /// Returns null, not an empty collection, when opening, querying or mapping fails, because
-        /// the catch below drops every exception.
+        /// Returns null, not an empty collection, when no row is pending; the catch below passes
+        /// every exception on.
         /// </summary>
         public ZDespoolCollection GetZDespoolList(int siteId, string zGuid, int numberOfRows)
         {
@@ -88,6 +88,7 @@ namespace Zebra.DataAccess
             catch
             (Exception)
             {
+                throw;
             }
 
             finally
@@ -104,7 +105,7 @@ namespace Zebra.DataAccess
 
         /// <summary>
         /// Marks every despool in cc as exported in one transaction; on any error nothing is
-        /// committed and the caller is not told.
+        /// committed and the error is passed on to the caller.
         /// </summary>
         public void SetDataConsumed(ZDespoolCollection cc)
         {
@@ -133,7 +134,7 @@ namespace Zebra.DataAccess
                 // below; ids 3, 7 and 9 give "in (3,7,9)".
                 list += ")";
                 // With an empty cc the statement ends in "in ()", the command throws and the catch
-                // hides it.
+                // passes it on.
                 com.CommandText = "update TB_PDATA_DESPOOL set DATA_CONSUMED = 1 where ID_DESPOOL in (" + list;
                 com.Connection = conn;
                 com.Transaction = trns;
@@ -146,6 +147,7 @@ namespace Zebra.DataAccess
             catch
             (Exception)
             {
+                throw;
             }
 
             finally

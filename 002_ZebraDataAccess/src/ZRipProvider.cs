@@ -31,7 +31,7 @@ namespace Zebra.DataAccess
         }
 
         /// <summary>
-        /// Up to numberOfRows unconsumed runs; null when none exist or on any swallowed error.
+        /// Up to numberOfRows unconsumed runs; null when none exist, and any error is passed on.
         /// </summary>
         public ZRipCollection GetZRipList(int siteId, string zGuid, int numberOfRows)
         {
@@ -72,6 +72,7 @@ namespace Zebra.DataAccess
             }
             catch (Exception)
             {
+                throw;
             }
             finally
             {
@@ -85,7 +86,7 @@ namespace Zebra.DataAccess
         }
 
         /// <summary>
-        /// Marks the listed runs consumed in a single transaction; any failure is swallowed and
+        /// Marks the listed runs consumed in a single transaction; any failure is passed on and
         /// nothing is committed.
         /// </summary>
         public void SetDataConsumed(ZRipCollection cc)
@@ -125,6 +126,7 @@ namespace Zebra.DataAccess
             }
             catch (Exception)
             {
+                throw;
             }
             finally
             {

@@ -275,367 +275,374 @@ namespace PelveRix
             string data = "";
             string partialResult = "";
 
-            ParseUserData(credentials);
-
-            // Get the SiteId
-            result = ServiceCall(credentials, "GET", "/analytics/DataBase/Site/" + userDataCred.SiteData.Guid, ref partialResult, callback);
-
-            if (!string.IsNullOrEmpty(result))
+            try
             {
-                return result;
-            }
+                ParseUserData(credentials);
 
-            // Store the SiteId
-            int siteId = Int32.Parse(partialResult);
+                // Get the SiteId
+                result = ServiceCall(credentials, "GET", "/analytics/DataBase/Site/" + userDataCred.SiteData.Guid, ref partialResult, callback);
 
-            bool bNewDataBaseVersion = false;
-
-            // Get the DataVersion
-            DataVersionProvider dataVersionProvider = new DataVersionProvider();
-            DataVersion dataVersion = dataVersionProvider.GetDataVersion();
-
-            // Check out if the NewDataBase flag is set on the local database
-            if (dataVersion != null)
-            {
-                if (dataVersion.NewDataBase == (int)DataVersion.eVersion.NEW_DATA_BASE)
-                {
-                    bNewDataBaseVersion = true;
-                    dataVersion.NewDataBase = (int)DataVersion.eVersion.UPDATE_DATA_BASE;
-                }
-            }
-            else
-            {
-                result = "Error accessing local database";
-                return result;
-            }
-
-            if (bNewDataBaseVersion)
-            {
-                data = Newtonsoft.Json.JsonConvert.SerializeObject(
-                    new NewDatabase
-                    {
-                        SiteId = siteId,
-                        ZGui = dataVersion.Guid
-                    });
-
-                result = ServiceCall(credentials, "POST", "/analytics/DataBase/NewDataBaseVersion", ref data, callback);
-
-                if (!String.IsNullOrEmpty(result))
+                if (!string.IsNullOrEmpty(result))
                 {
                     return result;
                 }
 
-                dataVersionProvider.UpdateDataVersion(dataVersion);
-            }
+                // Store the SiteId
+                int siteId = Int32.Parse(partialResult);
 
-            if (!callback("Sync in progress", "Sending customer data", 0))
-            {
-                return "Callback error";
-            }
-            ZCustomerProvider zCustomerProvider = new ZCustomerProvider();
-            ZCustomerCollection zCustomerCollection = zCustomerProvider.GetZCustomerList(siteId, dataVersion.Guid, numberOfRowsToSync);
+                bool bNewDataBaseVersion = false;
 
-            if (zCustomerCollection != null)
-            {
-                if (zCustomerCollection.Count > 0)
+                // Get the DataVersion
+                DataVersionProvider dataVersionProvider = new DataVersionProvider();
+                DataVersion dataVersion = dataVersionProvider.GetDataVersion();
+
+                // Check out if the NewDataBase flag is set on the local database
+                if (dataVersion != null)
                 {
-
-                    data = Newtonsoft.Json.JsonConvert.SerializeObject(zCustomerCollection);
-
-                    result = ServiceCall(credentials, "POST", "/analytics/DataBase/Customer", ref data, callback);
-
-                    if (!String.IsNullOrEmpty(result))
+                    if (dataVersion.NewDataBase == (int)DataVersion.eVersion.NEW_DATA_BASE)
                     {
-                        return result;
+                        bNewDataBaseVersion = true;
+                        dataVersion.NewDataBase = (int)DataVersion.eVersion.UPDATE_DATA_BASE;
                     }
-
-                    zCustomerProvider.SetDataConsumed(zCustomerCollection);
                 }
-            }
-
-            if (!callback("Sync in progress", "Sending customer order data", 0))
-            {
-                return "Callback error";
-            }
-            ZCustomerOrderProvider zCustomerOrderProvider = new ZCustomerOrderProvider();
-            ZCustomerOrderCollection zCustomerOrderCollection = zCustomerOrderProvider.GetZCustomerOrderList(siteId, dataVersion.Guid, numberOfRowsToSync);
-
-            if (zCustomerOrderCollection != null)
-            {
-                if (zCustomerOrderCollection.Count > 0)
+                else
                 {
-
-                    data = Newtonsoft.Json.JsonConvert.SerializeObject(zCustomerOrderCollection);
-
-                    result = ServiceCall(credentials, "POST", "/analytics/DataBase/CustomerOrder", ref data, callback);
-
-                    if (!String.IsNullOrEmpty(result))
-                    {
-                        return result;
-                    }
-
-                    zCustomerOrderProvider.SetDataConsumed(zCustomerOrderCollection);
+                    result = "Error accessing local database";
+                    return result;
                 }
-            }
 
-            if (!callback("Sync in progress", "Sending customer project data", 0))
-            {
-                return "Callback error";
-            }
-            ZCustomerProjectProvider zCustomerProjectProvider = new ZCustomerProjectProvider();
-            ZCustomerProjectCollection zCustomerProjectCollection = zCustomerProjectProvider.GetZCustomerProjectList(siteId, dataVersion.Guid, numberOfRowsToSync);
-
-            if (zCustomerProjectCollection != null)
-            {
-                if (zCustomerProjectCollection.Count > 0)
+                if (bNewDataBaseVersion)
                 {
-
-                    data = Newtonsoft.Json.JsonConvert.SerializeObject(zCustomerProjectCollection);
-
-                    result = ServiceCall(credentials, "POST", "/analytics/DataBase/CustomerProject", ref data, callback);
-
-                    if (!String.IsNullOrEmpty(result))
-                    {
-                        return result;
-                    }
-
-                    zCustomerProjectProvider.SetDataConsumed(zCustomerProjectCollection);
-                }
-            }
-
-            if (!callback("Sync in progress", "Sending customer resp", 0))
-            {
-                return "Callback error";
-            }
-            ZCustomerRespProvider zCustomerRespProvider = new ZCustomerRespProvider();
-            ZCustomerRespCollection zCustomerRespCollection = zCustomerRespProvider.GetZCustomerRespList(siteId, dataVersion.Guid, numberOfRowsToSync);
-
-            if (zCustomerRespCollection != null)
-            {
-                if (zCustomerRespCollection.Count > 0)
-                {
-
-                    data = Newtonsoft.Json.JsonConvert.SerializeObject(zCustomerRespCollection);
-
-                    result = ServiceCall(credentials, "POST", "/analytics/DataBase/CustomerResp", ref data, callback);
-
-                    if (!String.IsNullOrEmpty(result))
-                    {
-                        return result;
-                    }
-
-                    zCustomerRespProvider.SetDataConsumed(zCustomerRespCollection);
-                }
-            }
-
-            if (!callback("Sync in progress", "Sending Despool", 0))
-            {
-                return "Callback error";
-            }
-            ZDespoolProvider zDespoolProvider = new ZDespoolProvider();
-            ZDespoolCollection zDespoolCollection = zDespoolProvider.GetZDespoolList(siteId, dataVersion.Guid, numberOfRowsToSync);
-
-            if (zDespoolCollection != null)
-            {
-                if (zDespoolCollection.Count > 0)
-                {
-
-                    data = Newtonsoft.Json.JsonConvert.SerializeObject(zDespoolCollection);
-
-                    result = ServiceCall(credentials, "POST", "/analytics/DataBase/Despool", ref data, callback);
-
-                    if (!String.IsNullOrEmpty(result))
-                    {
-                        return result;
-                    }
-
-                    zDespoolProvider.SetDataConsumed(zDespoolCollection);
-                }
-            }
-
-            if (!callback("Sync in progress", "Sending Image", 0))
-            {
-                return "Callback error";
-            }
-            ZImageProvider zImageProvider = new ZImageProvider();
-            ZImageCollection zImageCollection = zImageProvider.GetZImageList(siteId, dataVersion.Guid, numberOfRowsToSync);
-
-            if (zImageCollection != null)
-            {
-                if (zImageCollection.Count > 0)
-                {
-
-                    data = Newtonsoft.Json.JsonConvert.SerializeObject(zImageCollection);
-
-                    result = ServiceCall(credentials, "POST", "/analytics/DataBase/Image", ref data, callback);
-
-                    if (!String.IsNullOrEmpty(result))
-                    {
-                        return result;
-                    }
-
-                    zImageProvider.SetDataConsumed(zImageCollection);
-                }
-            }
-
-            if (!callback("Sync in progress", "Sending Ink", 0))
-            {
-                return "Callback error";
-            }
-            ZInkProvider zInkProvider = new ZInkProvider();
-            ZInkCollection zInkCollection = zInkProvider.GetZInkList(siteId, dataVersion.Guid, numberOfRowsToSync);
-
-            if (zInkCollection != null)
-            {
-                if (zInkCollection.Count > 0)
-                {
-
-                    data = Newtonsoft.Json.JsonConvert.SerializeObject(zInkCollection);
-
-                    result = ServiceCall(credentials, "POST", "/analytics/DataBase/Ink", ref data, callback);
-
-                    if (!String.IsNullOrEmpty(result))
-                    {
-                        return result;
-                    }
-
-                    zInkProvider.SetDataConsumed(zInkCollection);
-                }
-            }
-
-            if (!callback("Sync in progress", "Sending Job", 0))
-            {
-                return "Callback error";
-            }
-            ZJobProvider zJobProvider = new ZJobProvider();
-            ZJobCollection zJobCollection = zJobProvider.GetZJobList(siteId, dataVersion.Guid, numberOfRowsToSync);
-
-            if (zJobCollection != null)
-            {
-                if (zJobCollection.Count > 0)
-                {
-
-                    if (!bPreviews)
-                    {
-                        foreach (ZJob job in zJobCollection)
+                    data = Newtonsoft.Json.JsonConvert.SerializeObject(
+                        new NewDatabase
                         {
-                            job.JobPreview = null;
+                            SiteId = siteId,
+                            ZGui = dataVersion.Guid
+                        });
+
+                    result = ServiceCall(credentials, "POST", "/analytics/DataBase/NewDataBaseVersion", ref data, callback);
+
+                    if (!String.IsNullOrEmpty(result))
+                    {
+                        return result;
+                    }
+
+                    dataVersionProvider.UpdateDataVersion(dataVersion);
+                }
+
+                if (!callback("Sync in progress", "Sending customer data", 0))
+                {
+                    return "Callback error";
+                }
+                ZCustomerProvider zCustomerProvider = new ZCustomerProvider();
+                ZCustomerCollection zCustomerCollection = zCustomerProvider.GetZCustomerList(siteId, dataVersion.Guid, numberOfRowsToSync);
+
+                if (zCustomerCollection != null)
+                {
+                    if (zCustomerCollection.Count > 0)
+                    {
+
+                        data = Newtonsoft.Json.JsonConvert.SerializeObject(zCustomerCollection);
+
+                        result = ServiceCall(credentials, "POST", "/analytics/DataBase/Customer", ref data, callback);
+
+                        if (!String.IsNullOrEmpty(result))
+                        {
+                            return result;
                         }
+
+                        zCustomerProvider.SetDataConsumed(zCustomerCollection);
                     }
-
-                    data = Newtonsoft.Json.JsonConvert.SerializeObject(zJobCollection);
-
-                    result = ServiceCall(credentials, "POST", "/analytics/DataBase/Job", ref data, callback);
-
-                    if (!String.IsNullOrEmpty(result))
-                    {
-                        return result;
-                    }
-
-                    zJobProvider.SetDataConsumed(zJobCollection);
                 }
-            }
 
-            if (!callback("Sync in progress", "Sending MediaType", 0))
-            {
-                return "Callback error";
-            }
-            ZMediaTypeProvider zMediaTypeProvider = new ZMediaTypeProvider();
-            ZMediaTypeCollection zMediaTypeCollection = zMediaTypeProvider.GetZMediaTypeList(siteId, dataVersion.Guid, numberOfRowsToSync);
-
-            if (zMediaTypeCollection != null)
-            {
-                if (zMediaTypeCollection.Count > 0)
+                if (!callback("Sync in progress", "Sending customer order data", 0))
                 {
-
-                    data = Newtonsoft.Json.JsonConvert.SerializeObject(zMediaTypeCollection);
-
-                    result = ServiceCall(credentials, "POST", "/analytics/DataBase/MediaType", ref data, callback);
-
-                    if (!String.IsNullOrEmpty(result))
-                    {
-                        return result;
-                    }
-
-                    zMediaTypeProvider.SetDataConsumed(zMediaTypeCollection);
+                    return "Callback error";
                 }
-            }
+                ZCustomerOrderProvider zCustomerOrderProvider = new ZCustomerOrderProvider();
+                ZCustomerOrderCollection zCustomerOrderCollection = zCustomerOrderProvider.GetZCustomerOrderList(siteId, dataVersion.Guid, numberOfRowsToSync);
 
-            if (!callback("Sync in progress", "Sending PrintEnv", 0))
-            {
-                return "Callback error";
-            }
-            ZPrintEnvProvider zPrintEnvProvider = new ZPrintEnvProvider();
-            ZPrintEnvCollection zPrintEnvCollection = zPrintEnvProvider.GetZPrintEnvList(siteId, dataVersion.Guid, numberOfRowsToSync);
-
-            if (zPrintEnvCollection != null)
-            {
-                if (zPrintEnvCollection.Count > 0)
+                if (zCustomerOrderCollection != null)
                 {
-
-                    data = Newtonsoft.Json.JsonConvert.SerializeObject(zPrintEnvCollection);
-
-                    result = ServiceCall(credentials, "POST", "/analytics/DataBase/PrintEnv", ref data, callback);
-
-                    if (!String.IsNullOrEmpty(result))
+                    if (zCustomerOrderCollection.Count > 0)
                     {
-                        return result;
+
+                        data = Newtonsoft.Json.JsonConvert.SerializeObject(zCustomerOrderCollection);
+
+                        result = ServiceCall(credentials, "POST", "/analytics/DataBase/CustomerOrder", ref data, callback);
+
+                        if (!String.IsNullOrEmpty(result))
+                        {
+                            return result;
+                        }
+
+                        zCustomerOrderProvider.SetDataConsumed(zCustomerOrderCollection);
                     }
-
-                    zPrintEnvProvider.SetDataConsumed(zPrintEnvCollection);
                 }
-            }
 
-            if (!callback("Sync in progress", "Sending Printer", 0))
-            {
-                return "Callback error";
-            }
-            ZPrinterProvider zPrinterProvider = new ZPrinterProvider();
-            ZPrinterCollection zPrinterCollection = zPrinterProvider.GetZPrinterList(siteId, dataVersion.Guid, numberOfRowsToSync);
-
-            if (zPrinterCollection != null)
-            {
-                if (zPrinterCollection.Count > 0)
+                if (!callback("Sync in progress", "Sending customer project data", 0))
                 {
-
-                    data = Newtonsoft.Json.JsonConvert.SerializeObject(zPrinterCollection);
-
-                    result = ServiceCall(credentials, "POST", "/analytics/DataBase/Printer", ref data, callback);
-
-                    if (!String.IsNullOrEmpty(result))
-                    {
-                        return result;
-                    }
-
-                    zPrinterProvider.SetDataConsumed(zPrinterCollection);
+                    return "Callback error";
                 }
-            }
+                ZCustomerProjectProvider zCustomerProjectProvider = new ZCustomerProjectProvider();
+                ZCustomerProjectCollection zCustomerProjectCollection = zCustomerProjectProvider.GetZCustomerProjectList(siteId, dataVersion.Guid, numberOfRowsToSync);
 
-            if (!callback("Sync in progress", "Sending Rip", 0))
-            {
-                return "Callback error";
-            }
-            ZRipProvider zRipProvider = new ZRipProvider();
-            ZRipCollection zRipCollection = zRipProvider.GetZRipList(siteId, dataVersion.Guid, numberOfRowsToSync);
-
-            if (zRipCollection != null)
-            {
-                if (zRipCollection.Count > 0)
+                if (zCustomerProjectCollection != null)
                 {
-
-                    data = Newtonsoft.Json.JsonConvert.SerializeObject(zRipCollection);
-
-                    result = ServiceCall(credentials, "POST", "/analytics/DataBase/Rip", ref data, callback);
-
-                    if (!String.IsNullOrEmpty(result))
+                    if (zCustomerProjectCollection.Count > 0)
                     {
-                        return result;
-                    }
 
-                    zRipProvider.SetDataConsumed(zRipCollection);
+                        data = Newtonsoft.Json.JsonConvert.SerializeObject(zCustomerProjectCollection);
+
+                        result = ServiceCall(credentials, "POST", "/analytics/DataBase/CustomerProject", ref data, callback);
+
+                        if (!String.IsNullOrEmpty(result))
+                        {
+                            return result;
+                        }
+
+                        zCustomerProjectProvider.SetDataConsumed(zCustomerProjectCollection);
+                    }
                 }
+
+                if (!callback("Sync in progress", "Sending customer resp", 0))
+                {
+                    return "Callback error";
+                }
+                ZCustomerRespProvider zCustomerRespProvider = new ZCustomerRespProvider();
+                ZCustomerRespCollection zCustomerRespCollection = zCustomerRespProvider.GetZCustomerRespList(siteId, dataVersion.Guid, numberOfRowsToSync);
+
+                if (zCustomerRespCollection != null)
+                {
+                    if (zCustomerRespCollection.Count > 0)
+                    {
+
+                        data = Newtonsoft.Json.JsonConvert.SerializeObject(zCustomerRespCollection);
+
+                        result = ServiceCall(credentials, "POST", "/analytics/DataBase/CustomerResp", ref data, callback);
+
+                        if (!String.IsNullOrEmpty(result))
+                        {
+                            return result;
+                        }
+
+                        zCustomerRespProvider.SetDataConsumed(zCustomerRespCollection);
+                    }
+                }
+
+                if (!callback("Sync in progress", "Sending Despool", 0))
+                {
+                    return "Callback error";
+                }
+                ZDespoolProvider zDespoolProvider = new ZDespoolProvider();
+                ZDespoolCollection zDespoolCollection = zDespoolProvider.GetZDespoolList(siteId, dataVersion.Guid, numberOfRowsToSync);
+
+                if (zDespoolCollection != null)
+                {
+                    if (zDespoolCollection.Count > 0)
+                    {
+
+                        data = Newtonsoft.Json.JsonConvert.SerializeObject(zDespoolCollection);
+
+                        result = ServiceCall(credentials, "POST", "/analytics/DataBase/Despool", ref data, callback);
+
+                        if (!String.IsNullOrEmpty(result))
+                        {
+                            return result;
+                        }
+
+                        zDespoolProvider.SetDataConsumed(zDespoolCollection);
+                    }
+                }
+
+                if (!callback("Sync in progress", "Sending Image", 0))
+                {
+                    return "Callback error";
+                }
+                ZImageProvider zImageProvider = new ZImageProvider();
+                ZImageCollection zImageCollection = zImageProvider.GetZImageList(siteId, dataVersion.Guid, numberOfRowsToSync);
+
+                if (zImageCollection != null)
+                {
+                    if (zImageCollection.Count > 0)
+                    {
+
+                        data = Newtonsoft.Json.JsonConvert.SerializeObject(zImageCollection);
+
+                        result = ServiceCall(credentials, "POST", "/analytics/DataBase/Image", ref data, callback);
+
+                        if (!String.IsNullOrEmpty(result))
+                        {
+                            return result;
+                        }
+
+                        zImageProvider.SetDataConsumed(zImageCollection);
+                    }
+                }
+
+                if (!callback("Sync in progress", "Sending Ink", 0))
+                {
+                    return "Callback error";
+                }
+                ZInkProvider zInkProvider = new ZInkProvider();
+                ZInkCollection zInkCollection = zInkProvider.GetZInkList(siteId, dataVersion.Guid, numberOfRowsToSync);
+
+                if (zInkCollection != null)
+                {
+                    if (zInkCollection.Count > 0)
+                    {
+
+                        data = Newtonsoft.Json.JsonConvert.SerializeObject(zInkCollection);
+
+                        result = ServiceCall(credentials, "POST", "/analytics/DataBase/Ink", ref data, callback);
+
+                        if (!String.IsNullOrEmpty(result))
+                        {
+                            return result;
+                        }
+
+                        zInkProvider.SetDataConsumed(zInkCollection);
+                    }
+                }
+
+                if (!callback("Sync in progress", "Sending Job", 0))
+                {
+                    return "Callback error";
+                }
+                ZJobProvider zJobProvider = new ZJobProvider();
+                ZJobCollection zJobCollection = zJobProvider.GetZJobList(siteId, dataVersion.Guid, numberOfRowsToSync);
+
+                if (zJobCollection != null)
+                {
+                    if (zJobCollection.Count > 0)
+                    {
+
+                        if (!bPreviews)
+                        {
+                            foreach (ZJob job in zJobCollection)
+                            {
+                                job.JobPreview = null;
+                            }
+                        }
+
+                        data = Newtonsoft.Json.JsonConvert.SerializeObject(zJobCollection);
+
+                        result = ServiceCall(credentials, "POST", "/analytics/DataBase/Job", ref data, callback);
+
+                        if (!String.IsNullOrEmpty(result))
+                        {
+                            return result;
+                        }
+
+                        zJobProvider.SetDataConsumed(zJobCollection);
+                    }
+                }
+
+                if (!callback("Sync in progress", "Sending MediaType", 0))
+                {
+                    return "Callback error";
+                }
+                ZMediaTypeProvider zMediaTypeProvider = new ZMediaTypeProvider();
+                ZMediaTypeCollection zMediaTypeCollection = zMediaTypeProvider.GetZMediaTypeList(siteId, dataVersion.Guid, numberOfRowsToSync);
+
+                if (zMediaTypeCollection != null)
+                {
+                    if (zMediaTypeCollection.Count > 0)
+                    {
+
+                        data = Newtonsoft.Json.JsonConvert.SerializeObject(zMediaTypeCollection);
+
+                        result = ServiceCall(credentials, "POST", "/analytics/DataBase/MediaType", ref data, callback);
+
+                        if (!String.IsNullOrEmpty(result))
+                        {
+                            return result;
+                        }
+
+                        zMediaTypeProvider.SetDataConsumed(zMediaTypeCollection);
+                    }
+                }
+
+                if (!callback("Sync in progress", "Sending PrintEnv", 0))
+                {
+                    return "Callback error";
+                }
+                ZPrintEnvProvider zPrintEnvProvider = new ZPrintEnvProvider();
+                ZPrintEnvCollection zPrintEnvCollection = zPrintEnvProvider.GetZPrintEnvList(siteId, dataVersion.Guid, numberOfRowsToSync);
+
+                if (zPrintEnvCollection != null)
+                {
+                    if (zPrintEnvCollection.Count > 0)
+                    {
+
+                        data = Newtonsoft.Json.JsonConvert.SerializeObject(zPrintEnvCollection);
+
+                        result = ServiceCall(credentials, "POST", "/analytics/DataBase/PrintEnv", ref data, callback);
+
+                        if (!String.IsNullOrEmpty(result))
+                        {
+                            return result;
+                        }
+
+                        zPrintEnvProvider.SetDataConsumed(zPrintEnvCollection);
+                    }
+                }
+
+                if (!callback("Sync in progress", "Sending Printer", 0))
+                {
+                    return "Callback error";
+                }
+                ZPrinterProvider zPrinterProvider = new ZPrinterProvider();
+                ZPrinterCollection zPrinterCollection = zPrinterProvider.GetZPrinterList(siteId, dataVersion.Guid, numberOfRowsToSync);
+
+                if (zPrinterCollection != null)
+                {
+                    if (zPrinterCollection.Count > 0)
+                    {
+
+                        data = Newtonsoft.Json.JsonConvert.SerializeObject(zPrinterCollection);
+
+                        result = ServiceCall(credentials, "POST", "/analytics/DataBase/Printer", ref data, callback);
+
+                        if (!String.IsNullOrEmpty(result))
+                        {
+                            return result;
+                        }
+
+                        zPrinterProvider.SetDataConsumed(zPrinterCollection);
+                    }
+                }
+
+                if (!callback("Sync in progress", "Sending Rip", 0))
+                {
+                    return "Callback error";
+                }
+                ZRipProvider zRipProvider = new ZRipProvider();
+                ZRipCollection zRipCollection = zRipProvider.GetZRipList(siteId, dataVersion.Guid, numberOfRowsToSync);
+
+                if (zRipCollection != null)
+                {
+                    if (zRipCollection.Count > 0)
+                    {
+
+                        data = Newtonsoft.Json.JsonConvert.SerializeObject(zRipCollection);
+
+                        result = ServiceCall(credentials, "POST", "/analytics/DataBase/Rip", ref data, callback);
+
+                        if (!String.IsNullOrEmpty(result))
+                        {
+                            return result;
+                        }
+
+                        zRipProvider.SetDataConsumed(zRipCollection);
+                    }
+                }
+                callback("", "", 0);
             }
-            callback("", "", 0);
+            catch (Exception ex)
+            {
+                result = GetAllFootprints(ex);
+            }
             return result;
         }
 
