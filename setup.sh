@@ -1,7 +1,7 @@
 #!/usr/bin/env bash
 # Sets this machine up for the library, as root; safe to run again. Installs Mono and the Firebird 3
 # server, starts Firebird, gives SYSDBA the password that BaseStorage.Connection names, creates the
-# database fresh from 002_ZebraDataAccess/schema.sql at the path the code builds, builds the GetACP
+# database fresh from Zebra.DataAccess/schema.sql at the path the code builds, builds the GetACP
 # stand-in and puts the settings file where BaseStorage reads it under Mono (MONO_IOMAP=all).
 set -euo pipefail
 cd "$(dirname "$0")"
@@ -13,8 +13,8 @@ apt-get install -y -qq mono-devel firebird3.0-server firebird3.0-utils gcc >/dev
 service firebird3.0 start
 for i in $(seq 30); do (exec 3<>/dev/tcp/127.0.0.1/3050) 2>/dev/null && break; sleep 1; done
 
-password=$(sed -n 's/.*User=SYSDBA;Password=\([^;]*\);.*/\1/p' 002_ZebraDataAccess/src/BaseStorage.cs)
-userDir=$(sed -n 's/^UserDir=//p' 002_ZebraDataAccess/ES_HKLM.ini)
+password=$(sed -n 's/.*User=SYSDBA;Password=\([^;]*\);.*/\1/p' Zebra.DataAccess/BaseStorage.cs)
+userDir=$(sed -n 's/^UserDir=//p' Zebra.DataAccess/ES_HKLM.ini)
 database="$userDir\\Data\\Database\\PpDatabase.fdb"
 
 # A fresh database; SYSDBA has either the code's password already or the one the package gave it.
@@ -28,7 +28,7 @@ commit;
 SQL
     then break; fi
 done
-isql-fb -q -b -user SYSDBA -password "$password" -i 002_ZebraDataAccess/schema.sql "localhost:$database"
+isql-fb -q -b -user SYSDBA -password "$password" -i Zebra.DataAccess/schema.sql "localhost:$database"
 
 gcc -shared -fPIC -o stubs/kernel32/libkernel32.so stubs/kernel32/kernel32.c
-cp 002_ZebraDataAccess/ES_HKLM.ini /ES_HKLM.ini
+cp Zebra.DataAccess/ES_HKLM.ini /ES_HKLM.ini
