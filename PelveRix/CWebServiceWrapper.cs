@@ -208,7 +208,7 @@ namespace PelveRix
                     var task2 = Task.Run(() => response.Content.ReadAsStreamAsync());
                     task2.Wait();
 
-                    byte[] mbyffer = new byte[1048576];
+                    byte[] buffer = new byte[1048576];
 
                     File.Delete(DestFileName);
                     using (var fs = new BinaryWriter(File.Open(DestFileName, System.IO.FileMode.Append)))
@@ -219,10 +219,10 @@ namespace PelveRix
 
                         do
                         {
-                            var task3 = Task.Run(() => task2.Result.ReadAsync(mbyffer, 0, 1048576));
+                            var task3 = Task.Run(() => task2.Result.ReadAsync(buffer, 0, 1048576));
                             task3.Wait();
 
-                            fs.Write(mbyffer, 0, task3.Result);
+                            fs.Write(buffer, 0, task3.Result);
                             bytesRead = task3.Result;
                             totalRead += bytesRead;
 
@@ -713,7 +713,7 @@ namespace PelveRix
                         var task2 = Task.Run(() => response.Content.ReadAsStreamAsync());
                         task2.Wait();
 
-                        byte[] mbyffer = new byte[1048576];
+                        byte[] buffer = new byte[1048576];
 
                         File.Delete(inData);
                         using (var fs = new BinaryWriter(File.Open(inData, System.IO.FileMode.Append)))
@@ -724,10 +724,10 @@ namespace PelveRix
 
                             do
                             {
-                                var task3 = Task.Run(() => task2.Result.ReadAsync(mbyffer, 0, 1048576));
+                                var task3 = Task.Run(() => task2.Result.ReadAsync(buffer, 0, 1048576));
                                 task3.Wait();
 
-                                fs.Write(mbyffer, 0, task3.Result);
+                                fs.Write(buffer, 0, task3.Result);
                                 bytesRead = task3.Result;
                                 totalRead += bytesRead;
 
@@ -996,9 +996,9 @@ namespace PelveRix
             return result;
         }
 
-        private string ConvertToBase64(string aux)
+        private string ConvertToBase64(string text)
         {
-            return System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(aux));
+            return System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(text));
         }
 
         public string GetAllFootprints(Exception x)

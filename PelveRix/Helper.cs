@@ -25,21 +25,21 @@ namespace PelveRix
             return fileContent;
         }
 
-        public static string ConvertToBase64(string aux)
+        public static string ConvertToBase64(string text)
         {
             // UTF-8 on both sides keeps non-ASCII text intact through a round trip with
             // ConvertFromBase64.
-            var autBytes = System.Text.Encoding.UTF8.GetBytes(aux);
+            var bytes = System.Text.Encoding.UTF8.GetBytes(text);
 
-            return System.Convert.ToBase64String(autBytes);
+            return System.Convert.ToBase64String(bytes);
         }
 
-        public static string ConvertFromBase64(string aux)
+        public static string ConvertFromBase64(string text)
         {
             // Input that is not valid Base64 throws FormatException here.
-            var auxBytes = System.Convert.FromBase64String(aux);
+            var bytes = System.Convert.FromBase64String(text);
 
-            return Encoding.UTF8.GetString(auxBytes);
+            return Encoding.UTF8.GetString(bytes);
         }
     }
 }

@@ -85,7 +85,7 @@ namespace Zebra.DataAccess
             }
         }
 
-        protected virtual T MabaseRecord<T>(IDataReader idr, Int32 siteId, string zGuid, Mapper<T> mapper)
+        protected virtual T MapRecord<T>(IDataReader idr, Int32 siteId, string zGuid, Mapper<T> mapper)
         {
             return mapper(idr, siteId, zGuid);
         }
@@ -105,7 +105,7 @@ namespace Zebra.DataAccess
                 {
                     cc = new TC();
                 }
-                cc.Add(MabaseRecord<T>(idr, siteId, zGuid, mapper));
+                cc.Add(MapRecord<T>(idr, siteId, zGuid, mapper));
             }
             return cc;
         }

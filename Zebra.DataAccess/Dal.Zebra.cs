@@ -516,12 +516,12 @@ namespace Zebra.DataAccess
                 {
                     string ids = "";
                     int i = 0;
-                    foreach (ZInk M in cc)
+                    foreach (ZInk ink in cc)
                     {
                         if (i > 0)
                             ids += ",";
 
-                        ids += M.InkId.ToString();
+                        ids += ink.InkId.ToString();
                         i++;
                     }
                     ids += ")";
@@ -613,12 +613,12 @@ namespace Zebra.DataAccess
                 {
                     string ids = "";
                     int i = 0;
-                    foreach (ZImage M in cc)
+                    foreach (ZImage image in cc)
                     {
                         if (i > 0)
                             ids += ",";
 
-                        ids += M.ImageId.ToString();
+                        ids += image.ImageId.ToString();
                         i++;
                     }
                     ids += ")";

@@ -102,22 +102,22 @@ namespace Zebra.DataAccess
                 {
                     // Builds a comma-separated id list; the opening parenthesis is supplied by the
                     // command text below. For ids 4, 7 the tail is "4,7)".
-                    string custinList = "";
+                    string ids = "";
                     int index = 0;
                     foreach (ZCustomerOrder r in cc)
                     {
                         if (index > 0)
                         {
-                            custinList += ",";
+                            ids += ",";
                         }
 
-                        custinList += r.CustomerOrderId.ToString();
+                        ids += r.CustomerOrderId.ToString();
                         index++;
                     }
-                    custinList += ")";
+                    ids += ")";
                     // An empty collection yields "in ()", which the server rejects, so nothing is
                     // updated.
-                    cmd.CommandText = "update TB_Cust_Order set DATA_CONSUMED = 1 where ID_CUST_ORDER in (" + custinList;
+                    cmd.CommandText = "update TB_Cust_Order set DATA_CONSUMED = 1 where ID_CUST_ORDER in (" + ids;
                     cmd.Connection = cnn;
                     cmd.Transaction = transaction;
                     cmd.CommandType = CommandType.Text;

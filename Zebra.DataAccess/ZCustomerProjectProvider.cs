@@ -109,14 +109,14 @@ namespace Zebra.DataAccess
 
                 string list = "";
                 int i = 0;
-                foreach (ZCustomerProject zd in cc)
+                foreach (ZCustomerProject project in cc)
                 {
                     if (i > 0)
                     {
                         list += ",";
                     }
 
-                    list += zd.CustomerProjectId;
+                    list += project.CustomerProjectId;
                     i++;
                 }
                 // Closes the id list whose opening bracket is in the SQL below; ids 4 and 5 give

@@ -108,14 +108,14 @@ namespace Zebra.DataAccess
 
                 string list = "";
                 int i = 0;
-                foreach (ZCustomer zd in cc)
+                foreach (ZCustomer customer in cc)
                 {
                     if (i > 0)
                     {
                         list += ",";
                     }
 
-                    list += zd.CustomerId;
+                    list += customer.CustomerId;
                     i++;
                 }
                 // Closes the id list opened in the SQL below; ids 1 and 2 give "in (1,2)".

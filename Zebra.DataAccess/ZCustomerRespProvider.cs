@@ -101,22 +101,22 @@ namespace Zebra.DataAccess
                 {
                     // The list starts without "(" because the command text supplies it; ids 2, 9
                     // give "2,9)".
-                    string custinList = "";
+                    string ids = "";
                     int index = 0;
                     foreach (ZCustomerResp r in cc)
                     {
                         if (index > 0)
                         {
-                            custinList += ",";
+                            ids += ",";
                         }
 
-                        custinList += r.CustomerRespId.ToString();
+                        ids += r.CustomerRespId.ToString();
                         index++;
                     }
-                    custinList += ")";
+                    ids += ")";
                     // With an empty collection the statement ends "in ()" and fails, so nothing
                     // changes.
-                    cmd.CommandText = "update TB_CUST_RESP set DATA_CONSUMED = 1 where ID_CUST_RESP in (" + custinList;
+                    cmd.CommandText = "update TB_CUST_RESP set DATA_CONSUMED = 1 where ID_CUST_RESP in (" + ids;
                     cmd.Connection = cnn;
                     cmd.Transaction = transaction;
                     cmd.CommandType = CommandType.Text;

@@ -102,21 +102,21 @@ namespace Zebra.DataAccess
                 {
                     // Unlike the order and printer providers, this list carries both parentheses
                     // itself; ids 3, 5 give "(3,5)".
-                    string custinList = "(";
+                    string ids = "(";
                     int index = 0;
                     foreach (ZRip r in cc)
                     {
                         if (index > 0)
                         {
-                            custinList += ",";
+                            ids += ",";
                         }
 
-                        custinList += r.RipId.ToString();
+                        ids += r.RipId.ToString();
                         index++;
                     }
-                    custinList += ")";
+                    ids += ")";
                     // An empty collection produces "in ()", which fails, so nothing is updated.
-                    cmd.CommandText = "update TB_PDATA_RIP set DATA_CONSUMED = 1 where ID_RIP in " + custinList;
+                    cmd.CommandText = "update TB_PDATA_RIP set DATA_CONSUMED = 1 where ID_RIP in " + ids;
                     cmd.Connection = cnn;
                     cmd.Transaction = transaction;
                     cmd.CommandType = CommandType.Text;

@@ -6,7 +6,7 @@ namespace Zebra.Entities
     /// <summary>
     /// Used for some functions of the EntityCollection class.
     /// </summary>
-    /// <param name="_iemt1">T Type.</param>
+    /// <param name="item1">T Type.</param>
     /// <param name="item2">T Type.</param>
-    public delegate Boolean EntityComparer<T>(T _iemt1, T item2);
+    public delegate Boolean EntityComparer<T>(T item1, T item2);
 }
