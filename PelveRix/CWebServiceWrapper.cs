@@ -262,7 +262,7 @@ namespace PelveRix
             {
                 data[i] = i;
             }
-            return "".ToString();
+            return "";
         }
 
         public string ZebraSync(

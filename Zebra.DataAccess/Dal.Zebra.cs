@@ -18,7 +18,7 @@ namespace Zebra.DataAccess
         {
             // ZPrinter is keyed by ID_PRINTER, and SetDataConsumed later uses PrinterId to flag
             // this same row.
-            return new ZPrinter((int)siteId,
+            return new ZPrinter(siteId,
                                 idr.GetInt32(idr.GetOrdinal("ID_PRINTER")),
                                 ((idr.IsDBNull(idr.GetOrdinal("PR_NAME"))) ? string.Empty : idr.GetString(idr.GetOrdinal("PR_NAME"))),
                                 ((idr.IsDBNull(idr.GetOrdinal("PR_DATE_BUILT"))) ? System.DateTime.Now : idr.GetDateTime(idr.GetOrdinal("PR_DATE_BUILT"))),
@@ -38,7 +38,6 @@ namespace Zebra.DataAccess
             {
                 conn.Open();
                 FbTransaction trans = conn.BeginTransaction();
-                IDataReader idr = null;
                 using (FbCommand cmd = new FbCommand())
                 {
                     // FIRST caps the batch at numberOfRows. Example: numberOfRows 500 gives
@@ -50,16 +49,11 @@ namespace Zebra.DataAccess
                     cmd.Transaction = trans;
                     cmd.CommandType = CommandType.Text;
 
-                    using (FbDataReader r = cmd.ExecuteReader())
+                    using (FbDataReader idr = cmd.ExecuteReader())
                     {
-                        idr = r;
-
                         cc = PopulateCollection<ZPrinterCollection, ZPrinter>(idr, siteId, zGuid, ZPrinterMapper);
                     }
                 }
-                // The reader has already been closed by the using block above. Calling Close again
-                // on it should have no further effect.
-                idr.Close();
                 // The read transaction is committed only after every row is mapped. A mapping
                 // failure skips this commit, and the finally block then closes the connection.
                 trans.Commit();
@@ -142,7 +136,7 @@ namespace Zebra.DataAccess
 
         private ZPrintEnv ZPrintEnvMapper(IDataReader idr, int siteId, string zGuid)
         {
-            return new ZPrintEnv((int)siteId,
+            return new ZPrintEnv(siteId,
                                 idr.GetInt32(idr.GetOrdinal("ID_PRINTENV")),
                                 ((idr.IsDBNull(idr.GetOrdinal("PE_NAME"))) ? string.Empty : idr.GetString(idr.GetOrdinal("PE_NAME"))),
                                 ((idr.IsDBNull(idr.GetOrdinal("PE_DATE_BUILT"))) ? System.DateTime.Now : idr.GetDateTime(idr.GetOrdinal("PE_DATE_BUILT"))),
@@ -158,7 +152,6 @@ namespace Zebra.DataAccess
             {
                 conn.Open();
                 FbTransaction trans = conn.BeginTransaction();
-                IDataReader idr = null;
                 using (FbCommand cmd = new FbCommand())
                 {
                     cmd.CommandText = "Select first " + numberOfRows.ToString() + " * from TB_PDATA_PRINTENV where DATA_CONSUMED = 0";
@@ -166,14 +159,11 @@ namespace Zebra.DataAccess
                     cmd.Transaction = trans;
                     cmd.CommandType = CommandType.Text;
 
-                    using (FbDataReader r = cmd.ExecuteReader())
+                    using (FbDataReader idr = cmd.ExecuteReader())
                     {
-                        idr = r;
-
                         cc = PopulateCollection<ZPrintEnvCollection, ZPrintEnv>(idr, siteId, zGuid, ZPrintEnvMapper);
                     }
                 }
-                idr.Close();
                 trans.Commit();
             }
             catch (Exception) { throw; }
@@ -239,7 +229,7 @@ namespace Zebra.DataAccess
 
         private ZMediaType ZMediaTypeMapper(IDataReader idr, int siteId, string zGuid)
         {
-            return new ZMediaType((int)siteId,
+            return new ZMediaType(siteId,
                                 idr.GetInt32(idr.GetOrdinal("ID_MEDIATYPE")),
                                 ((idr.IsDBNull(idr.GetOrdinal("ME_NAME"))) ? "" : idr.GetString(idr.GetOrdinal("ME_NAME"))),
                                 ((idr.IsDBNull(idr.GetOrdinal("ME_DATE_BUILT"))) ? System.DateTime.Now : idr.GetDateTime(idr.GetOrdinal("ME_DATE_BUILT"))),
@@ -255,7 +245,6 @@ namespace Zebra.DataAccess
             {
                 conn.Open();
                 FbTransaction trans = conn.BeginTransaction();
-                IDataReader idr = null;
                 using (FbCommand cmd = new FbCommand())
                 {
                     cmd.CommandText = "Select first " + numberOfRows.ToString() + " * from TB_PDATA_MEDIATYPE where DATA_CONSUMED = 0";
@@ -263,14 +252,11 @@ namespace Zebra.DataAccess
                     cmd.Transaction = trans;
                     cmd.CommandType = CommandType.Text;
 
-                    using (FbDataReader r = cmd.ExecuteReader())
+                    using (FbDataReader idr = cmd.ExecuteReader())
                     {
-                        idr = r;
-
                         cc = PopulateCollection<ZMediaTypeCollection, ZMediaType>(idr, siteId, zGuid, ZMediaTypeMapper);
                     }
                 }
-                idr.Close();
                 trans.Commit();
             }
             catch (Exception) { throw; }
@@ -340,7 +326,7 @@ namespace Zebra.DataAccess
         /// </summary>
         private ZJob ZJobMapper(IDataReader idr, int siteId, string zGuid)
         {
-            return new ZJob((int)siteId,
+            return new ZJob(siteId,
                             idr.GetInt32(idr.GetOrdinal("ID_JOB")),
                             idr.GetInt32(idr.GetOrdinal("ID_PRINTER")),
                             idr.GetInt32(idr.GetOrdinal("ID_PRINTENV")),
@@ -374,7 +360,6 @@ namespace Zebra.DataAccess
             {
                 conn.Open();
                 FbTransaction trans = conn.BeginTransaction();
-                IDataReader idr = null;
                 using (FbCommand cmd = new FbCommand())
                 {
                     cmd.CommandText = "Select first " + numberOfRows.ToString() + " * from TB_PDATA_JOB where DATA_CONSUMED = 0";
@@ -382,14 +367,11 @@ namespace Zebra.DataAccess
                     cmd.Transaction = trans;
                     cmd.CommandType = CommandType.Text;
 
-                    using (FbDataReader r = cmd.ExecuteReader())
+                    using (FbDataReader idr = cmd.ExecuteReader())
                     {
-                        idr = r;
-
                         cc = PopulateCollection<ZJobCollection, ZJob>(idr, siteId, zGuid, ZJobMapper);
                     }
                 }
-                idr.Close();
                 trans.Commit();
             }
             catch (Exception) { throw; }
@@ -455,7 +437,7 @@ namespace Zebra.DataAccess
 
         private ZInk ZInkMapper(IDataReader idr, int siteId, string zGuid)
         {
-            return new ZInk((int)siteId,
+            return new ZInk(siteId,
                             idr.GetInt32(idr.GetOrdinal("ID_INK")),
                             idr.GetInt32(idr.GetOrdinal("ID_JOB")),
                             idr.GetInt32(idr.GetOrdinal("IK_DEVPRIMCOL")),
@@ -476,7 +458,6 @@ namespace Zebra.DataAccess
             {
                 conn.Open();
                 FbTransaction trans = conn.BeginTransaction();
-                IDataReader idr = null;
                 using (FbCommand cmd = new FbCommand())
                 {
                     cmd.CommandText = "Select first " + numberOfRows.ToString() + " * from TB_PDATA_INK where DATA_CONSUMED = 0";
@@ -484,14 +465,11 @@ namespace Zebra.DataAccess
                     cmd.Transaction = trans;
                     cmd.CommandType = CommandType.Text;
 
-                    using (FbDataReader r = cmd.ExecuteReader())
+                    using (FbDataReader idr = cmd.ExecuteReader())
                     {
-                        idr = r;
-
                         cc = PopulateCollection<ZInkCollection, ZInk>(idr, siteId, zGuid, ZInkMapper);
                     }
                 }
-                idr.Close();
                 trans.Commit();
             }
             catch (Exception) { throw; }
@@ -555,7 +533,7 @@ namespace Zebra.DataAccess
 
         private ZImage ZImageMapper(IDataReader idr, int siteId, string zGuid)
         {
-            return new ZImage((int)siteId,
+            return new ZImage(siteId,
                             idr.GetInt32(idr.GetOrdinal("ID_IMAGE")),
                             idr.GetInt32(idr.GetOrdinal("ID_JOB")),
                             idr.GetFloat(idr.GetOrdinal("IG_WIDTHMM")),
@@ -573,7 +551,6 @@ namespace Zebra.DataAccess
             {
                 conn.Open();
                 FbTransaction trans = conn.BeginTransaction();
-                IDataReader idr = null;
                 using (FbCommand cmd = new FbCommand())
                 {
                     cmd.CommandText = "Select first " + numberOfRows.ToString() + " * from TB_PDATA_IMAGE where DATA_CONSUMED = 0";
@@ -581,14 +558,11 @@ namespace Zebra.DataAccess
                     cmd.Transaction = trans;
                     cmd.CommandType = CommandType.Text;
 
-                    using (FbDataReader r = cmd.ExecuteReader())
+                    using (FbDataReader idr = cmd.ExecuteReader())
                     {
-                        idr = r;
-
                         cc = PopulateCollection<ZImageCollection, ZImage>(idr, siteId, zGuid, ZImageMapper);
                     }
                 }
-                idr.Close();
                 trans.Commit();
             }
             catch (Exception) { throw; }

@@ -40,7 +40,6 @@ namespace Zebra.DataAccess
 
                 cnn.Open();
                 FbTransaction transaction = cnn.BeginTransaction();
-                IDataReader idr = null;
 
                 using (FbCommand cmd = new FbCommand())
                 {
@@ -49,18 +48,12 @@ namespace Zebra.DataAccess
                     cmd.Transaction = transaction;
                     cmd.CommandType = CommandType.Text;
 
-                    using (FbDataReader r = cmd.ExecuteReader())
+                    using (FbDataReader idr = cmd.ExecuteReader())
                     {
-                        idr = r;
-
-                        using (r)
-                        {
-                            // Only the first row is mapped; any further rows are ignored.
-                            if (idr.Read())
-                                cc = DataVersionMapper(idr);
-                        }
+                        // Only the first row is mapped; any further rows are ignored.
+                        if (idr.Read())
+                            cc = DataVersionMapper(idr);
                     }
-                    idr.Close();
                     transaction.Commit();
 
                 }

@@ -22,7 +22,7 @@ namespace Zebra.DataAccess
         private ZCustomerOrder ZCustomerOrderMapper(IDataReader idr, Int32 siteId, string zGuid)
         {
             return
-                new ZCustomerOrder(siteId,idr.GetInt32(idr.GetOrdinal("ID_CUST_ORDER")), idr.GetInt32(idr.GetOrdinal("ID_CUSTOMER")), idr.GetInt32(idr.GetOrdinal("ID_CUST_RESP")), idr.GetInt32(idr.GetOrdinal("ID_CUST_PROJECT")), int.TryParse(idr.IsDBNull(idr.GetOrdinal("CUST_ORDER_NUMBER")) || idr.GetString(idr.GetOrdinal("CUST_ORDER_NUMBER")).ToString().Trim().Length == 0 ? "0" : idr.GetString(idr.GetOrdinal("CUST_ORDER_NUMBER")), out int orderNumber) ? orderNumber : 0 , idr.IsDBNull(idr.GetOrdinal("CUST_ORDER_NAME")) ? string.Empty : idr.GetString(idr.GetOrdinal("CUST_ORDER_NAME"))
+                new ZCustomerOrder(siteId,idr.GetInt32(idr.GetOrdinal("ID_CUST_ORDER")), idr.GetInt32(idr.GetOrdinal("ID_CUSTOMER")), idr.GetInt32(idr.GetOrdinal("ID_CUST_RESP")), idr.GetInt32(idr.GetOrdinal("ID_CUST_PROJECT")), int.TryParse(idr.IsDBNull(idr.GetOrdinal("CUST_ORDER_NUMBER")) || idr.GetString(idr.GetOrdinal("CUST_ORDER_NUMBER")).Trim().Length == 0 ? "0" : idr.GetString(idr.GetOrdinal("CUST_ORDER_NUMBER")), out int orderNumber) ? orderNumber : 0 , idr.IsDBNull(idr.GetOrdinal("CUST_ORDER_NAME")) ? string.Empty : idr.GetString(idr.GetOrdinal("CUST_ORDER_NAME"))
                     , idr.IsDBNull(idr.GetOrdinal("CUST_ORDER_DATE_BUILT")) ? DateTime.Now : idr.GetDateTime(idr.GetOrdinal("CUST_ORDER_DATE_BUILT"))
                    , zGuid
                 );
@@ -43,7 +43,6 @@ namespace Zebra.DataAccess
 
                 cnn.Open();
                 FbTransaction transaction = cnn.BeginTransaction();
-                IDataReader idr = null;
 
                 using (FbCommand cmd = new FbCommand())
                 {
@@ -54,18 +53,12 @@ namespace Zebra.DataAccess
                     cmd.Transaction = transaction;
                     cmd.CommandType = CommandType.Text;
 
-                    using (FbDataReader r = cmd.ExecuteReader())
+                    using (FbDataReader idr = cmd.ExecuteReader())
                     {
-                        idr = r;
-
-                        using (r)
-                        {
-                            // PopulateCollection leaves the collection null when the reader has no
-                            // rows.
-                            cc = PopulateCollection<ZCustomerOrderCollection, ZCustomerOrder>(idr, siteId, zGuid, ZCustomerOrderMapper);
-                        }
+                        // PopulateCollection leaves the collection null when the reader has no
+                        // rows.
+                        cc = PopulateCollection<ZCustomerOrderCollection, ZCustomerOrder>(idr, siteId, zGuid, ZCustomerOrderMapper);
                     }
-                    idr.Close();
                     transaction.Commit();
 
                 }

@@ -50,7 +50,6 @@ namespace Zebra.DataAccess
                 conn.Open();
 
                 FbTransaction trns = conn.BeginTransaction();
-                IDataReader idr = null;
 
                 FbCommand com = new FbCommand();
                 // numberOfRows is inserted into the SQL as text, so a value of 25 reads "first
@@ -62,13 +61,11 @@ namespace Zebra.DataAccess
 
                 using (com)
                 {
-                    using (FbDataReader dr = com.ExecuteReader())
+                    using (FbDataReader idr = com.ExecuteReader())
                     {
-                        idr = dr;
                         cc = PopulateCollection<ZCustomerProjectCollection, ZCustomerProject>(idr, siteId, zGuid, ZCustomerProjectMapper);
                     }
                 }
-                idr.Close();
                 // The read transaction is committed only after the whole batch has been mapped.
                 trns.Commit();
                 com.Dispose();

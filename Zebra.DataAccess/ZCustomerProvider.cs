@@ -49,7 +49,6 @@ namespace Zebra.DataAccess
                 conn.Open();
 
                 FbTransaction trns = conn.BeginTransaction();
-                IDataReader idr = null;
 
                 FbCommand com = new FbCommand();
                 // Only the three columns the mapper reads are selected, so a new mapped field
@@ -61,13 +60,11 @@ namespace Zebra.DataAccess
 
                 using (com)
                 {
-                    using (FbDataReader dr = com.ExecuteReader())
+                    using (FbDataReader idr = com.ExecuteReader())
                     {
-                        idr = dr;
                         cc = PopulateCollection<ZCustomerCollection, ZCustomer>(idr, siteId, zGuid, ZCustomerMapper);
                     }
                 }
-                idr.Close();
                 // The read transaction is committed only after the whole batch has been mapped.
                 trns.Commit();
                 com.Dispose();

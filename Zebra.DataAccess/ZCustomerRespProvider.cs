@@ -43,7 +43,6 @@ namespace Zebra.DataAccess
 
                 cnn.Open();
                 FbTransaction transaction = cnn.BeginTransaction();
-                IDataReader idr = null;
 
                 using (FbCommand cmd = new FbCommand())
                 {
@@ -54,17 +53,11 @@ namespace Zebra.DataAccess
                     cmd.Transaction = transaction;
                     cmd.CommandType = CommandType.Text;
 
-                    using (FbDataReader r = cmd.ExecuteReader())
+                    using (FbDataReader idr = cmd.ExecuteReader())
                     {
-                        idr = r;
-
-                        using (r)
-                        {
-                            // Collection stays null if no row is read.
-                            cc = PopulateCollection<ZCustomerRespCollection, ZCustomerResp>(idr, siteId, zGuid, ZCustomerRespMapper);
-                        }
+                        // Collection stays null if no row is read.
+                        cc = PopulateCollection<ZCustomerRespCollection, ZCustomerResp>(idr, siteId, zGuid, ZCustomerRespMapper);
                     }
-                    idr.Close();
                     transaction.Commit();
 
                 }

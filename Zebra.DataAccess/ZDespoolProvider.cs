@@ -60,7 +60,6 @@ namespace Zebra.DataAccess
                 conn.Open();
 
                 FbTransaction trns = conn.BeginTransaction();
-                IDataReader idr = null;
 
                 FbCommand com = new FbCommand();
                 // numberOfRows goes into the SQL as text; a batch of 10 gives "Select first 10 *
@@ -72,14 +71,11 @@ namespace Zebra.DataAccess
 
                 using (com)
                 {
-                    using (FbDataReader dr = com.ExecuteReader())
+                    using (FbDataReader idr = com.ExecuteReader())
                     {
-                        idr = dr;
                         cc = PopulateCollection<ZDespoolCollection, ZDespool>(idr, siteId, zGuid, ZDespoolMapper);
                     }
                 }
-                // Closes the reader a second time after its using block has already disposed it.
-                idr.Close();
                 // The read transaction is committed only after all rows have been mapped.
                 trns.Commit();
                 com.Dispose();

@@ -44,7 +44,6 @@ namespace Zebra.DataAccess
 
                 cnn.Open();
                 FbTransaction transaction = cnn.BeginTransaction();
-                IDataReader idr = null;
 
                 using (FbCommand cmd = new FbCommand())
                 {
@@ -55,17 +54,11 @@ namespace Zebra.DataAccess
                     cmd.Transaction = transaction;
                     cmd.CommandType = CommandType.Text;
 
-                    using (FbDataReader r = cmd.ExecuteReader())
+                    using (FbDataReader idr = cmd.ExecuteReader())
                     {
-                        idr = r;
-
-                        using (r)
-                        {
-                            // No rows leaves the collection null.
-                            cc = PopulateCollection<ZRipCollection, ZRip>(idr, siteId, zGuid, ZRipMapper);
-                        }
+                        // No rows leaves the collection null.
+                        cc = PopulateCollection<ZRipCollection, ZRip>(idr, siteId, zGuid, ZRipMapper);
                     }
-                    idr.Close();
                     transaction.Commit();
 
                 }

@@ -599,8 +599,7 @@ namespace Zebra.Entities
             {
                 while (iter.MoveNext())
                 {
-                    T item = iter.Current;
-                    yield return item;
+                    yield return iter.Current;
                 }
             }
         }
