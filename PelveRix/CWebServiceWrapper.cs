@@ -219,7 +219,7 @@ namespace PelveRix
 
                         do
                         {
-                            var task3 = Task.Run(() => task2.Result.ReadAsync(buffer, 0, 1048576));
+                            var task3 = Task.Run(() => task2.Result.ReadAsync(buffer, 0, buffer.Length));
                             task3.Wait();
 
                             fs.Write(buffer, 0, task3.Result);
@@ -258,7 +258,7 @@ namespace PelveRix
             byte z = data[0];
             data = new byte[128];
             data[0] = z;
-            for (byte i = 1; i < 128; i++)
+            for (byte i = 1; i < data.Length; i++)
             {
                 data[i] = i;
             }
@@ -724,7 +724,7 @@ namespace PelveRix
 
                             do
                             {
-                                var task3 = Task.Run(() => task2.Result.ReadAsync(buffer, 0, 1048576));
+                                var task3 = Task.Run(() => task2.Result.ReadAsync(buffer, 0, buffer.Length));
                                 task3.Wait();
 
                                 fs.Write(buffer, 0, task3.Result);
