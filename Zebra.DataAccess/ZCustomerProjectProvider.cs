@@ -1,11 +1,7 @@
 using System;
-using System.CodeDom;
 using System.Data;
 
 using FirebirdSql.Data.FirebirdClient;
-
-using IniParser;
-using IniParser.Model;
 
 using Zebra.Entities;
 
